@@ -1,0 +1,177 @@
+using System;
+using System.Text;
+
+using System.Diagnostics;
+using System.IO;
+
+
+namespace Slingshot.KML
+{
+    /**************************************************************************\
+     * 
+     *  C# library for invoking the kml tool as a command line process
+     *  as opposed to an HTTP POST call.
+     * 
+     * The tool is passed the appropriate parameters, specifically
+     * 1.  deviceID
+     * 2.  startTime
+     * 3.  endTime
+     * 
+    \**************************************************************************/
+    public class KMLCommandLineTool
+    {
+        private Process kmlProcesor ;
+
+        private static StreamWriter logFile;
+
+        public int waitTimeout ;
+
+
+        public KMLCommandLineTool()
+        {
+            waitTimeout = 300000 ;  //  five minutes
+
+            kmlProcesor = new Process();
+            try
+            {
+                kmlProcesor.StartInfo.WorkingDirectory = "C:\\Development\\Projects\\SlingshotSigQualKML\\Test";
+                kmlProcesor.StartInfo.FileName = kmlProcesor.StartInfo.WorkingDirectory + "\\SlingshotSigQualKML.exe";
+
+                kmlProcesor.StartInfo.UseShellExecute = false;
+                kmlProcesor.StartInfo.RedirectStandardOutput = true;
+                kmlProcesor.OutputDataReceived += new DataReceivedEventHandler(OnProcessOutput);
+            }
+            catch (Exception )
+            {
+                throw (new Exception("Could not create KML Processor Process Object!"));
+            }
+
+
+        }
+
+        public bool DoProcessCall(Process kmlProcesor)
+        {
+            bool status = false;
+
+            logFile = new StreamWriter("CallLog.txt", false);
+            try
+            {
+
+
+                kmlProcesor.Start();
+                kmlProcesor.BeginOutputReadLine();
+                status = true;
+
+                if (waitTimeout > 0)
+                {
+                    kmlProcesor.WaitForExit(waitTimeout);
+
+                    if (kmlProcesor.ExitCode != 0)
+                        status = false;
+                }
+            }
+            catch (Exception )
+            {
+                throw (new Exception("Run SlingshotSigQualKML.exe failed, check working directory setting"));
+            }
+            finally
+            {
+                kmlProcesor.Close();
+                logFile.Close();
+            }
+            return status;
+        }
+
+        public bool GenerateKML(string deviceID)
+        {
+            bool status = true;
+
+            kmlProcesor.StartInfo.Arguments = QuoteArgument(deviceID);
+
+            status = DoProcessCall(kmlProcesor);
+
+            return status;
+        }
+
+        public bool GenerateKML(string deviceID, DateTime startTime)
+        {
+            bool status = true;
+
+            kmlProcesor.StartInfo.Arguments = QuoteArgument(deviceID) + " \"" + convertToMySqlDate(startTime) + '\"';
+
+            status = DoProcessCall(kmlProcesor);
+
+            return status;
+        }
+
+
+        public bool GenerateKML(string deviceID, DateTime startTime, DateTime endTime)
+        {
+            bool status = true;
+
+            kmlProcesor.StartInfo.Arguments = QuoteArgument(deviceID) + " \"" +
+                convertToMySqlDate(startTime) + "\" \"" +
+                convertToMySqlDate(endTime) + "\"";
+
+            status = DoProcessCall(kmlProcesor);
+
+            return status;
+        }
+
+
+        /// <summary>
+        /// Converts the date into the format expected by
+        /// the KML generator.
+        /// </summary>
+        /// <param name="dt"></param>
+        /// <returns></returns>
+        public string convertToMySqlDate(DateTime dt)
+        {
+            string mySqlDate;
+            mySqlDate = dt.Year.ToString() + "-" +
+                        dt.Month.ToString().PadLeft(2, '0') + "-" +
+                        dt.Day.ToString().PadLeft(2, '0') + " " +
+                        dt.Hour.ToString().PadLeft(2, '0') + ":" +
+                        dt.Minute.ToString().PadLeft(2, '0') + ":" +
+                        dt.Second.ToString().PadLeft(2, '0');
+            return mySqlDate;
+        }
+
+        /// <summary>
+        /// Wraps a value in quotes so it reaches the tool as a single argument.
+        /// </summary>
+        private static string QuoteArgument(string value)
+        {
+            if (String.IsNullOrEmpty(value))
+                return value;
+
+            StringBuilder quoted = new StringBuilder("\"");
+            int backslashes = 0;
+            foreach (char c in value)
+            {
+                if (c == '\\')
+                {
+                    backslashes++;
+                    continue;
+                }
+                quoted.Append('\\', c == '"' ? backslashes * 2 + 1 : backslashes);
+                quoted.Append(c);
+                backslashes = 0;
+            }
+            quoted.Append('\\', backslashes * 2);
+            quoted.Append('"');
+            return quoted.ToString();
+        }
+
+        private static void OnProcessOutput(Object process, DataReceivedEventArgs eventArgs)
+        {
+            if (logFile != null)
+            {
+                if (!String.IsNullOrEmpty(eventArgs.Data))
+                {
+                    logFile.WriteLine(eventArgs.Data);
+                }
+            }
+        }
+    }
+}

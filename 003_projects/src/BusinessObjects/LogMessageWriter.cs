@@ -1,0 +1,4 @@
+namespace Slingshot.KML
+{
+    public delegate void LogMessageWriter(string tag, string message);
+}

@@ -1,0 +1,19 @@
+using KMLib;
+using KMLib.Color;
+using KMLib.Abstract;
+using KMLib.Feature;
+using KMLib.Geometry;
+using Core.Xml;
+using Slingshot.DB;
+using System.Timers;
+
+namespace Slingshot.KML
+{
+	class KMLCreator
+	{
+
+		public KMLCreator()
+		{
+		}
+	}
+}
