@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Configuration;
 
 using System.Diagnostics;
 using System.IO;
@@ -34,8 +35,8 @@ namespace Slingshot.KML
             kmlProcesor = new Process();
             try
             {
-                kmlProcesor.StartInfo.WorkingDirectory = "C:\\Development\\Projects\\SlingshotSigQualKML\\Test";
-                kmlProcesor.StartInfo.FileName = kmlProcesor.StartInfo.WorkingDirectory + "\\SlingshotSigQualKML.exe";
+                kmlProcesor.StartInfo.WorkingDirectory = ConfigurationManager.AppSettings["SlingshotSigQualKMLFolder"] ?? "C:\\Development\\Projects\\SlingshotSigQualKML\\Test";
+                kmlProcesor.StartInfo.FileName = Path.GetFullPath(Path.Combine(kmlProcesor.StartInfo.WorkingDirectory, "SlingshotSigQualKML.exe"));
 
                 kmlProcesor.StartInfo.UseShellExecute = false;
                 kmlProcesor.StartInfo.RedirectStandardOutput = true;

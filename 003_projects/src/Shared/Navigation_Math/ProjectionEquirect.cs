@@ -1,7 +1,5 @@
 using System;
 
-using UnitConverter;
-
 namespace NavigationMath
 {
     /// <summary>

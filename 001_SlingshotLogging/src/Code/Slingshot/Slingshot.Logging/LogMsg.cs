@@ -96,7 +96,7 @@ namespace Slingshot.Logging
 
             foreach (string s in properties)
             {
-                log4net.ThreadContext.Properties[s] = 0;
+                log4net.ThreadContext.Properties[s] = System.Web.HttpContext.Current != null ? (object)new Web.WebDataProvider(s) : 0;
             }
         }
 

@@ -12,7 +12,6 @@ using Core.Xml;
 using Slingshot.DB;
 using System.Data;
 using System.Timers;
-using Slingshot.Utility;
 using Icon = KMLib.Icon;
 
 namespace Slingshot.KML

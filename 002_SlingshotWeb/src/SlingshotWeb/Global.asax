@@ -1,0 +1,1 @@
+<%@ Application Inherits="Slingshot.Web.MvcApplication" Language="C#" %>
