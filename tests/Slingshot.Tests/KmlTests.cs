@@ -75,7 +75,7 @@ namespace Slingshot.Tests
             Assert.Equal("Parked", (string)folders[1].Element(kml + "Placemark").Element(kml + "name"));
             Assert.Contains("Placemark Count: 3", File.ReadAllText("CallLog.txt"));
 
-            Assert.False(new KMLCommandLineTool().GenerateKML("NO" + device));
+            Assert.False(tool.GenerateKML("NO" + device));
             Assert.Contains("No records to process!", File.ReadAllText("CallLog.txt"));
         }
 

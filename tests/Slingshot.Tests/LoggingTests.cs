@@ -25,10 +25,12 @@ namespace Slingshot.Tests
         public void LogWithLogDataIsReadBackWithItsIds()
         {
             int party = random.Next();
-            new SlingshotLog("Slingshot.Tests.LogData").Info("with log data", new LogData
+            var log = new SlingshotLog("Slingshot.Tests.LogData");
+            log.Info("with log data", new LogData
             {
                 PartyID = party, DeviceID = 2, TargetPartyID = 3, ModemID = 4, BaseStationID = 5, CORSNetworkID = 6, ServerID = 7
             });
+            log.Info("without log data");
 
             LogEntry entry = LogEntry.ByPartyId(party).Single();
             Assert.Equal(new[] { 2, 3, 4, 5, 6, 7 }, new[] { entry.DeviceID, entry.TargetPartyID, entry.ModemID, entry.BaseStationID, entry.CORSNetworkID, entry.ServerID });
@@ -44,6 +46,7 @@ namespace Slingshot.Tests
             var log = new SlingshotLog(typeof(LoggingTests));
             log.Warn("a warning", party);
             log.Error("an error", new InvalidOperationException("modem lost"), party);
+            log.Info("without party id");
 
             Assert.Equal(2, LogEntry.ByPartyId(party).Count());
             LogEntry error = LogEntry.ByPartyId(party, true).Single();
@@ -99,18 +102,41 @@ namespace Slingshot.Tests
                 HttpContext.Current = context;
                 ((IHttpHandler)new PartyPage { Message = message }).ProcessRequest(context);
             }
+
+            // A whole request through the site's Global.asax (an AGlobal).
+            public void Request(string page)
+            {
+                HttpRuntime.ProcessRequest(new SimpleWorkerRequest(page, "", new StringWriter()));
+            }
+        }
+
+        private static PartyPageHost CreateHost()
+        {
+            return (PartyPageHost)ApplicationHost.CreateApplicationHost(typeof(PartyPageHost), "/", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..")));
         }
 
         [Fact]
         public void PageSetsThePartyIdOfTheRowsLoggedForItsRequest()
         {
             string message = "page request " + random.Next();
-            var host = (PartyPageHost)ApplicationHost.CreateApplicationHost(typeof(PartyPageHost), "/", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..")));
+            PartyPageHost host = CreateHost();
             host.Run(message);
 
             LogEntry entry = LogEntry.ByLogger("Slingshot.Tests.PartyPage").First(l => l.Message == message);
             Assert.Equal(4711, entry.PartyID);
             Assert.Equal(12, entry.DeviceID);
+        }
+
+        [Fact]
+        public void GlobalLogsAnErrorOfARequestWithoutSession()
+        {
+            string page = "missing" + random.Next() + ".txt";
+            CreateHost().Request(page);
+
+            Func<LogEntry, bool> logged = l => l.Message == "Unhandled error caught in Global.asax" && (l.Exception ?? "").Contains(page);
+            for (int i = 0; i < 50 && !LogEntry.TodaysLogs().Any(logged); i++)
+                System.Threading.Thread.Sleep(100);
+            Assert.Contains(LogEntry.TodaysLogs(), l => logged(l));
         }
     }
 }

@@ -10,11 +10,18 @@ namespace Slingshot.Tests
     {
         private readonly CookieContainer cookies = new CookieContainer();
 
-        private HttpWebResponse Get(string path)
+        private HttpWebResponse Get(string path, string form = null)
         {
             var request = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:8088" + path);
             request.AllowAutoRedirect = false;
             request.CookieContainer = cookies;
+            if (form != null)
+            {
+                request.Method = "POST";
+                request.ContentType = "application/x-www-form-urlencoded";
+                using (var writer = new StreamWriter(request.GetRequestStream()))
+                    writer.Write(form);
+            }
             return (HttpWebResponse)request.GetResponse();
         }
 
@@ -47,9 +54,15 @@ namespace Slingshot.Tests
         }
 
         [Fact]
-        public void LogonSignsInAndAsAppliedListsTheTransfers()
+        public void LogonSignsInOnlyWithThePasswordAndAsAppliedListsTheTransfers()
         {
-            using (HttpWebResponse response = Get("/Account/Logon"))
+            foreach (string form in new[] { null, "userName=DemoUser&password=wrong" })
+            {
+                Get("/Account/Logon", form).Close();
+                using (HttpWebResponse response = Get("/AsApplied/Index"))
+                    Assert.Equal(HttpStatusCode.Found, response.StatusCode);
+            }
+            using (HttpWebResponse response = Get("/Account/Logon", "userName=DemoUser&password=slingshot"))
             {
                 Assert.Equal(HttpStatusCode.Found, response.StatusCode);
                 Assert.Equal("/AsApplied/Index", response.Headers["Location"]);

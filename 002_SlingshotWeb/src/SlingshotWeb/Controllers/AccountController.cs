@@ -6,7 +6,10 @@ namespace Slingshot.Web.Controllers {
 
         public ActionResult Logon() {
             string redirect = Request.QueryString["ReturnUrl"];
-            FormsAuthentication.SetAuthCookie("DemoUser", true);
+            if (!FormsAuthentication.Authenticate(Request.Form["userName"], Request.Form["password"])) {
+                return View();
+            }
+            FormsAuthentication.SetAuthCookie(Request.Form["userName"], true);
 
             return RedirectToAction("Index", "AsApplied");
 

@@ -65,7 +65,9 @@ namespace Slingshot.KML
 
                 if (waitTimeout > 0)
                 {
-                    kmlProcesor.WaitForExit(waitTimeout);
+                    if (kmlProcesor.WaitForExit(waitTimeout))
+                        kmlProcesor.WaitForExit();  // lets OnProcessOutput copy the last lines before the log closes
+                    kmlProcesor.CancelOutputRead();  // ends this run's read, so the next GenerateKML can start one
 
                     if (kmlProcesor.ExitCode != 0)
                         status = false;

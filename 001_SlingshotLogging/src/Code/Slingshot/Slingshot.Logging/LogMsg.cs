@@ -109,12 +109,14 @@ namespace Slingshot.Logging
         {
             PartyID = partyID;
             Debug(message);
+            Initialize();
         }
 
         public void Debug(object message, LogData logData)
         {
             SetLogData(logData);
             _defaultLog.Debug(message);
+            Initialize();
         }
 
         public void DebugFormat(string format, params object[] args)
@@ -126,6 +128,7 @@ namespace Slingshot.Logging
         {
             SetLogData(logData);
             _defaultLog.DebugFormat(format, args);
+            Initialize();
         }
 
         public void Info(object message)
@@ -137,12 +140,14 @@ namespace Slingshot.Logging
         {
             PartyID = partyID;
             Info(message);
+            Initialize();
         }
 
         public void Info(object message, LogData logData)
         {
             SetLogData(logData);
             _defaultLog.Info(message);
+            Initialize();
         }
 
         public void InfoFormat(string format, params object[] args)
@@ -154,6 +159,7 @@ namespace Slingshot.Logging
         {
             SetLogData(logData);
             _defaultLog.InfoFormat(format, args);
+            Initialize();
         }
 
         public void Warn(object message)
@@ -165,12 +171,14 @@ namespace Slingshot.Logging
         {
             PartyID = partyID;
             Warn(message);
+            Initialize();
         }
 
         public void Warn(object message, LogData logData)
         {
             SetLogData(logData);
             _defaultLog.Warn(message);
+            Initialize();
         }
 
         public void WarnFormat(string format, params object[] args)
@@ -182,6 +190,7 @@ namespace Slingshot.Logging
         {
             SetLogData(logData);
             _defaultLog.WarnFormat(format, args);
+            Initialize();
         }
 
         public void Error(object message)
@@ -193,6 +202,7 @@ namespace Slingshot.Logging
         {
             SetLogData(logData);
             _defaultLog.Error(message);
+            Initialize();
         }
 
         public void Error(Exception exception)
@@ -209,12 +219,14 @@ namespace Slingshot.Logging
         {
             PartyID = partyID;
             Error(message, exception);
+            Initialize();
         }
 
         public void Error(object message, Exception exception, LogData logData)
         {
             SetLogData(logData);
             _defaultLog.Error(message, exception);
+            Initialize();
         }
 
         public void ErrorFormat(string format, params object[] args)
@@ -226,6 +238,7 @@ namespace Slingshot.Logging
         {
             SetLogData(logData);
             _defaultLog.ErrorFormat(format, args);
+            Initialize();
         }
 
         private void SetLogData(LogData logData)

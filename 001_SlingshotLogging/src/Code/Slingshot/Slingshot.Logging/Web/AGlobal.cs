@@ -14,7 +14,8 @@ namespace Slingshot.Logging.Web
             try
             {
                 Exception ex = Server.GetLastError();
-                Session["Error"] = ex;
+                if (Context.Session != null)
+                    Session["Error"] = ex;
 
                 var log = new SlingshotLog("Slingshot");
                 log.Error("Unhandled error caught in Global.asax", ex);
