@@ -13,5 +13,5 @@ CREATE DATABASE IF NOT EXISTS slingshot;
 CREATE USER IF NOT EXISTS 'slingshot'@'localhost' IDENTIFIED BY 'slingshot';
 GRANT ALL ON slingshot.* TO 'slingshot'@'localhost';
 SQL
-cat 001_SlingshotLogging/src/Code/Slingshot/Slingshot.Logging/AXMLog.sql \
-    003_projects/src/projects/Slingshot/Slingshot.DB/DeviceReports.sql | mysql slingshot
+cat SlingshotLogging/src/Code/Slingshot/Slingshot.Logging/AXMLog.sql \
+    SlingshotKML/src/projects/Slingshot/Slingshot.DB/DeviceReports.sql | mysql slingshot

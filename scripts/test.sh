@@ -4,8 +4,8 @@
 set -e
 cd "$(dirname "$0")/.."
 bash scripts/install.sh
-for project in 001_SlingshotLogging/src/Code/Slingshot/Slingshot.Logging.Example \
-               003_projects/src/Back-endApp/SlingshotKML.Example; do
+for project in SlingshotLogging/src/Code/Slingshot/Slingshot.Logging.Example \
+               SlingshotKML/src/Back-endApp/SlingshotKML.Example; do
     dotnet build -nologo -v q "$project"
 done
 bash scripts/portal.sh
