@@ -21,7 +21,7 @@ namespace Slingshot.KML
     \**************************************************************************/
     public class KMLCommandLineTool
     {
-        private Process kmlProcesor ;
+        private Process kmlProcessor ;
 
         private static StreamWriter logFile;
 
@@ -32,15 +32,15 @@ namespace Slingshot.KML
         {
             waitTimeout = 300000 ;  //  five minutes
 
-            kmlProcesor = new Process();
+            kmlProcessor = new Process();
             try
             {
-                kmlProcesor.StartInfo.WorkingDirectory = ConfigurationManager.AppSettings["SlingshotSigQualKMLFolder"] ?? "C:\\Development\\Projects\\SlingshotSigQualKML\\Test";
-                kmlProcesor.StartInfo.FileName = Path.GetFullPath(Path.Combine(kmlProcesor.StartInfo.WorkingDirectory, "SlingshotSigQualKML.exe"));
+                kmlProcessor.StartInfo.WorkingDirectory = ConfigurationManager.AppSettings["SlingshotSigQualKMLFolder"] ?? "C:\\Development\\Projects\\SlingshotSigQualKML\\Test";
+                kmlProcessor.StartInfo.FileName = Path.GetFullPath(Path.Combine(kmlProcessor.StartInfo.WorkingDirectory, "SlingshotSigQualKML.exe"));
 
-                kmlProcesor.StartInfo.UseShellExecute = false;
-                kmlProcesor.StartInfo.RedirectStandardOutput = true;
-                kmlProcesor.OutputDataReceived += new DataReceivedEventHandler(OnProcessOutput);
+                kmlProcessor.StartInfo.UseShellExecute = false;
+                kmlProcessor.StartInfo.RedirectStandardOutput = true;
+                kmlProcessor.OutputDataReceived += new DataReceivedEventHandler(OnProcessOutput);
             }
             catch (Exception )
             {
@@ -50,7 +50,7 @@ namespace Slingshot.KML
 
         }
 
-        public bool DoProcessCall(Process kmlProcesor)
+        public bool DoProcessCall(Process kmlProcessor)
         {
             bool status = false;
 
@@ -59,17 +59,17 @@ namespace Slingshot.KML
             {
 
 
-                kmlProcesor.Start();
-                kmlProcesor.BeginOutputReadLine();
+                kmlProcessor.Start();
+                kmlProcessor.BeginOutputReadLine();
                 status = true;
 
                 if (waitTimeout > 0)
                 {
-                    if (kmlProcesor.WaitForExit(waitTimeout))
-                        kmlProcesor.WaitForExit();  // lets OnProcessOutput copy the last lines before the log closes
-                    kmlProcesor.CancelOutputRead();  // ends this run's read, so the next GenerateKML can start one
+                    if (kmlProcessor.WaitForExit(waitTimeout))
+                        kmlProcessor.WaitForExit();  // lets OnProcessOutput copy the last lines before the log closes
+                    kmlProcessor.CancelOutputRead();  // ends this run's read, so the next GenerateKML can start one
 
-                    if (kmlProcesor.ExitCode != 0)
+                    if (kmlProcessor.ExitCode != 0)
                         status = false;
                 }
             }
@@ -79,7 +79,7 @@ namespace Slingshot.KML
             }
             finally
             {
-                kmlProcesor.Close();
+                kmlProcessor.Close();
                 logFile.Close();
             }
             return status;
@@ -89,9 +89,9 @@ namespace Slingshot.KML
         {
             bool status = true;
 
-            kmlProcesor.StartInfo.Arguments = QuoteArgument(deviceID);
+            kmlProcessor.StartInfo.Arguments = QuoteArgument(deviceID);
 
-            status = DoProcessCall(kmlProcesor);
+            status = DoProcessCall(kmlProcessor);
 
             return status;
         }
@@ -100,9 +100,9 @@ namespace Slingshot.KML
         {
             bool status = true;
 
-            kmlProcesor.StartInfo.Arguments = QuoteArgument(deviceID) + " \"" + convertToMySqlDate(startTime) + '\"';
+            kmlProcessor.StartInfo.Arguments = QuoteArgument(deviceID) + " \"" + convertToMySqlDate(startTime) + '\"';
 
-            status = DoProcessCall(kmlProcesor);
+            status = DoProcessCall(kmlProcessor);
 
             return status;
         }
@@ -112,11 +112,11 @@ namespace Slingshot.KML
         {
             bool status = true;
 
-            kmlProcesor.StartInfo.Arguments = QuoteArgument(deviceID) + " \"" +
+            kmlProcessor.StartInfo.Arguments = QuoteArgument(deviceID) + " \"" +
                 convertToMySqlDate(startTime) + "\" \"" +
                 convertToMySqlDate(endTime) + "\"";
 
-            status = DoProcessCall(kmlProcesor);
+            status = DoProcessCall(kmlProcessor);
 
             return status;
         }

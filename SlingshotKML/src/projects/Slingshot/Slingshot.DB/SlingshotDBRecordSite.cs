@@ -3,7 +3,7 @@ using System.Data;
 
 namespace Slingshot.DB
 {
-	class SlinshotDBRecordSite
+	class SlingshotDBRecordSite
 	{
 		public enum SiteStatus { Unknown, Online, OnWireless, Warning, Offline, Disabled, NoPosition};
 
@@ -40,7 +40,7 @@ namespace Slingshot.DB
 	
 	#endregion // Public Properties
 
-		public SlinshotDBRecordSite()
+		public SlingshotDBRecordSite()
 		{
 			siteID = "unknown";
 			enabled = false;

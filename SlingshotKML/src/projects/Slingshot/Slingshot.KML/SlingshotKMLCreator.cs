@@ -122,7 +122,7 @@ namespace Slingshot.KML
 			firstTimeStamp = dayTimeStamp;
 			Folder dayFolder = new KMLib.Feature.Folder( dayTimeStamp.ToShortDateString());
 
-			Folder detectedConditionsFoder = new Folder("Detected Conditions");
+			Folder detectedConditionsFolder = new Folder("Detected Conditions");
 
 			LogMessage("", String.Format("Device ID:{0}  Record Count:{1}", deviceReportRecord.deviceID, deviceReportTable.Rows.Count));
 			LogMessage("", String.Format("First Timestamp: {0}", firstTimeStamp.ToLongDateString()));
@@ -185,7 +185,7 @@ namespace Slingshot.KML
 								placemark = CreateParkedPlacemark(possiblePark, deviceReportRecord);
 								countPlacemarks++;
 								countParked++;
-								detectedConditionsFoder.Add(placemark);
+								detectedConditionsFolder.Add(placemark);
 							}
 							// Erase the possible park record to start with the next one
 							possiblePark = null;
@@ -228,7 +228,7 @@ namespace Slingshot.KML
 				dayFolder.TimeSpan = dayTimeSpan;
 			}
 			deviceFolder.Add(dayFolder);
-			deviceFolder.Add(detectedConditionsFoder);
+			deviceFolder.Add(detectedConditionsFolder);
 
 			deviceFolder.open = true;
 
@@ -288,7 +288,7 @@ namespace Slingshot.KML
 		#region Create Sites
 		public void CreateSitesReport(DataTable sitesTable)
 		{
-			Slingshot.DB.SlinshotDBRecordSite deviceRecord =  new Slingshot.DB.SlinshotDBRecordSite();
+			Slingshot.DB.SlingshotDBRecordSite siteRecord =  new Slingshot.DB.SlingshotDBRecordSite();
 
 
 			if (sitesTable.Rows.Count < 1)
@@ -303,11 +303,11 @@ namespace Slingshot.KML
 
 			for (int i = 0; i < sitesTable.Rows.Count; i++)
 			{
-				deviceRecord.Parse(sitesTable.Rows[i]);
-				if ((deviceRecord.Longitude != 0) && (deviceRecord.Latitude != 0))
+				siteRecord.Parse(sitesTable.Rows[i]);
+				if ((siteRecord.Longitude != 0) && (siteRecord.Latitude != 0))
 				{
 					placemark = new Placemark();
-					if (deviceRecord.Enabled == true)
+					if (siteRecord.Enabled == true)
 					{
 						placemark.styleUrl = "#SigQualHigh";
 					}
@@ -316,14 +316,14 @@ namespace Slingshot.KML
 						placemark.styleUrl = "#SigQualNoConnection";
 					}
 					// Site warning overrides other indicatiors
-					if (deviceRecord.Warning == true)
+					if (siteRecord.Warning == true)
 					{
 						placemark.styleUrl = "#SigQualLow";
 					}
-					placemark.Point = new KmlPoint((float)deviceRecord.Longitude, (float)deviceRecord.Latitude);
+					placemark.Point = new KmlPoint((float)siteRecord.Longitude, (float)siteRecord.Latitude);
 
-					placemark.name = deviceRecord.SiteID;
-					placemark.description = String.Format("Dealer: {0}  Base: {1} \nNotes:{2}", deviceRecord.DealerID, deviceRecord.BaseType, deviceRecord.Notes);
+					placemark.name = siteRecord.SiteID;
+					placemark.description = String.Format("Dealer: {0}  Base: {1} \nNotes:{2}", siteRecord.DealerID, siteRecord.BaseType, siteRecord.Notes);
 
 					kml.Document.Add(placemark);
 				}
