@@ -7,12 +7,12 @@ using Slingshot.Web.Mvc;
 namespace Slingshot.Web {
     public class MvcApplication : System.Web.HttpApplication {
         public static void RegisterRoutes(RouteCollection routes) {
-            RouteCollectionExtensions.IgnoreRoute(routes, "{resource}.axd/{*pathInfo}");
-            RouteCollectionExtensions.IgnoreRoute(routes, "favicon.ico" );
-            RouteCollectionExtensions.IgnoreRoute(routes, "Content/Images/{*pathInfo}" );
-            RouteCollectionExtensions.IgnoreRoute(routes, "published/{*pathInfo}" );
-            RouteCollectionExtensions.IgnoreRoute(routes, "Java/{*pathInfo}" );
-            RouteCollectionExtensions.IgnoreRoute(routes, "ClientBin/{*pathInfo}" );
+            routes.IgnoreRoute("{resource}.axd/{*pathInfo}");
+            routes.IgnoreRoute("favicon.ico" );
+            routes.IgnoreRoute("Content/Images/{*pathInfo}" );
+            routes.IgnoreRoute("published/{*pathInfo}" );
+            routes.IgnoreRoute("Java/{*pathInfo}" );
+            routes.IgnoreRoute("ClientBin/{*pathInfo}" );
 
             routes.MapRoute(
                 "Default", // Route name

@@ -5,7 +5,6 @@ namespace Slingshot.Web.Controllers {
     public class AccountController : BaseController {
 
         public ActionResult Logon() {
-            string redirect = Request.QueryString["ReturnUrl"];
             if (!FormsAuthentication.Authenticate(Request.Form["userName"], Request.Form["password"])) {
                 return View();
             }

@@ -349,8 +349,8 @@ namespace Slingshot.KML
 			IconStyle iconStyle = new IconStyle(Color.FromArgb(fullOpacity, 0, 0, 0), .5f, signalDot);
 			sigQualNoConnection.Add(iconStyle);
 			BalloonStyle sigQualNoConnection_balloonStyle = new BalloonStyle();
-			sigQualNoConnection_balloonStyle.BackgroundColor = Color.FromArgb(255, 0xCF, 0xCF, 0xCF);
-			sigQualNoConnection_balloonStyle.TextColor = Color.FromArgb(255, 0, 0, 0);
+			sigQualNoConnection_balloonStyle.BackgroundColor = Color.FromArgb(fullOpacity, 0xCF, 0xCF, 0xCF);
+			sigQualNoConnection_balloonStyle.TextColor = Color.FromArgb(fullOpacity, 0, 0, 0);
 			sigQualNoConnection.Add(sigQualNoConnection_balloonStyle);
 			kml.Document.AddStyle(sigQualNoConnection);
 
@@ -360,8 +360,8 @@ namespace Slingshot.KML
 			iconStyle = new IconStyle(Color.FromArgb(fullOpacity, 255, 0, 0), .5f, signalDot);
 			sigQualLow.Add(iconStyle);
 			BalloonStyle sigQualLow_balloonStyle = new BalloonStyle();
-			sigQualLow_balloonStyle.BackgroundColor = Color.FromArgb(255, 0xFF, 0xCF, 0xCF);
-			sigQualLow_balloonStyle.TextColor = Color.FromArgb(255, 0, 0, 0);
+			sigQualLow_balloonStyle.BackgroundColor = Color.FromArgb(fullOpacity, 0xFF, 0xCF, 0xCF);
+			sigQualLow_balloonStyle.TextColor = Color.FromArgb(fullOpacity, 0, 0, 0);
 			sigQualLow.Add(sigQualLow_balloonStyle);
 			kml.Document.AddStyle(sigQualLow);
 
@@ -371,8 +371,8 @@ namespace Slingshot.KML
 			sigQualMedium.Add(iconStyle);
 			sigQualMedium.Add(defaultLabelStyle);
 			BalloonStyle sigQualMedium_balloonStyle = new BalloonStyle();
-			sigQualMedium_balloonStyle.BackgroundColor = Color.FromArgb(255, 0xFF, 0xFF, 0xCF);
-			sigQualMedium_balloonStyle.TextColor = Color.FromArgb(255, 0, 0, 0);
+			sigQualMedium_balloonStyle.BackgroundColor = Color.FromArgb(fullOpacity, 0xFF, 0xFF, 0xCF);
+			sigQualMedium_balloonStyle.TextColor = Color.FromArgb(fullOpacity, 0, 0, 0);
 			sigQualMedium.Add(sigQualMedium_balloonStyle);
 			kml.Document.AddStyle(sigQualMedium);
 
@@ -382,8 +382,8 @@ namespace Slingshot.KML
 			sigQualHigh.Add(iconStyle);
 			sigQualHigh.Add(defaultLabelStyle);
 			BalloonStyle sigQualHigh_balloonStyle = new BalloonStyle();
-			sigQualHigh_balloonStyle.BackgroundColor = Color.FromArgb(255, 0xCF, 0xFF, 0xCF);
-			sigQualHigh_balloonStyle.TextColor = Color.FromArgb(255, 0, 0, 0);
+			sigQualHigh_balloonStyle.BackgroundColor = Color.FromArgb(fullOpacity, 0xCF, 0xFF, 0xCF);
+			sigQualHigh_balloonStyle.TextColor = Color.FromArgb(fullOpacity, 0, 0, 0);
 			sigQualHigh.Add(sigQualHigh_balloonStyle);
 
 			kml.Document.AddStyle(sigQualHigh);
@@ -402,8 +402,8 @@ namespace Slingshot.KML
 			iconStyle = new IconStyle(Color.FromArgb(fullOpacity, 255, 0, 0), 2.0f, warningTriangle);
 			eventUnknown.Add(iconStyle);
 			BalloonStyle eventUnknown_balloonStyle = new BalloonStyle();
-			eventUnknown_balloonStyle.BackgroundColor = Color.FromArgb(255, 0xCF, 0xCF, 0xCF);
-			eventUnknown_balloonStyle.TextColor = Color.FromArgb(255, 0, 0, 0);
+			eventUnknown_balloonStyle.BackgroundColor = Color.FromArgb(fullOpacity, 0xCF, 0xCF, 0xCF);
+			eventUnknown_balloonStyle.TextColor = Color.FromArgb(fullOpacity, 0, 0, 0);
 			eventUnknown.Add(eventUnknown_balloonStyle);
 			kml.Document.AddStyle(eventUnknown);
 
@@ -414,8 +414,8 @@ namespace Slingshot.KML
 			eventPowerUp.Add(iconStyle);
 			BalloonStyle eventPower_balloonStyle = new BalloonStyle();
 			eventPower_balloonStyle.Text = "$[description]";
-			eventPower_balloonStyle.BackgroundColor = Color.FromArgb(255, 0xCF, 0xCF, 0xCF);
-			eventPower_balloonStyle.TextColor = Color.FromArgb(255, 0, 0, 0);
+			eventPower_balloonStyle.BackgroundColor = Color.FromArgb(fullOpacity, 0xCF, 0xCF, 0xCF);
+			eventPower_balloonStyle.TextColor = Color.FromArgb(fullOpacity, 0, 0, 0);
 			eventPowerUp.Add(eventPower_balloonStyle);
 			kml.Document.AddStyle(eventPowerUp);
 
@@ -426,8 +426,8 @@ namespace Slingshot.KML
 			eventPowerDown.Add(iconStyle);
 			BalloonStyle eventPowerDown_balloonStyle = new BalloonStyle();
 			eventPowerDown_balloonStyle.Text = "$[description]";
-			eventPowerDown_balloonStyle.BackgroundColor = Color.FromArgb(255, 0xCF, 0xCF, 0xCF);
-			eventPowerDown_balloonStyle.TextColor = Color.FromArgb(255, 0, 0, 0);
+			eventPowerDown_balloonStyle.BackgroundColor = Color.FromArgb(fullOpacity, 0xCF, 0xCF, 0xCF);
+			eventPowerDown_balloonStyle.TextColor = Color.FromArgb(fullOpacity, 0, 0, 0);
 			eventPowerDown.Add(eventPowerDown_balloonStyle);
 			kml.Document.AddStyle(eventPowerDown);
 
@@ -439,8 +439,8 @@ namespace Slingshot.KML
 			eventParked.Add(iconStyle);
 			BalloonStyle eventPowerParked_balloonStyle = new BalloonStyle();
 			eventPowerParked_balloonStyle.Text = "$[description]";
-			eventPowerParked_balloonStyle.BackgroundColor = Color.FromArgb(255, 0xCF, 0xCF, 0xFF);
-			eventPowerParked_balloonStyle.TextColor = Color.FromArgb(255, 0, 0, 0);
+			eventPowerParked_balloonStyle.BackgroundColor = Color.FromArgb(fullOpacity, 0xCF, 0xCF, 0xFF);
+			eventPowerParked_balloonStyle.TextColor = Color.FromArgb(fullOpacity, 0, 0, 0);
 			eventParked.Add(eventPowerParked_balloonStyle);
 			kml.Document.AddStyle(eventParked);
 		}
